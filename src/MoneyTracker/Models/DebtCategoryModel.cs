@@ -1,0 +1,14 @@
+using GalaSoft.MvvmLight;
+
+using MoneyTracker.Infrastructure;
+
+
+namespace MoneyTracker.Models
+{
+    /// <summary>
+    /// Adds no members; all state and behavior come from CategoryModelBase.
+    /// </summary>
+    public class DebtCategoryModel : CategoryModelBase
+    {
+    }
+}
