@@ -1,0 +1,152 @@
+using System;
+using System.Threading;
+using System.Windows.Threading;
+using MoneyTracker.Helpers;
+using MoneyTracker.Infrastructure;
+using MoneyTracker.Models;
+using Xunit;
+
+namespace MoneyTracker.Tests
+{
+    /// <summary>
+    /// Settings, StringHelper and RegistrationHelper share Settings._Default and static caches,
+    /// so they run in one class, one after another.
+    /// </summary>
+    public class SettingsAndHelpersTests
+    {
+        [Fact]
+        public void SettingsKeepsSavedValuesAndGivesNullForUnknownKeys()
+        {
+            Settings.Settings._Default.SaveValue("TestKey", 12.5);
+            Settings.Settings._Default.SaveValue("TestKey", 13.5);
+
+            Assert.Equal(13.5, Settings.Settings._Default.GetValue("TestKey"));
+            Assert.Null(Settings.Settings._Default.GetValue("NoSuchKey"));
+        }
+
+        [Fact]
+        public void DateFormatDefaultsToMonthFirstAndSetsTheCulture()
+        {
+            Assert.Equal("MM/dd/yyyy", StringHelper.GetDateFormat());
+            Assert.Equal("MM/dd/yyyy", Settings.Settings._Default.GetValue("DateFormat"));
+
+            StringHelper.SetDateFormat("dd/MM/yyyy");
+
+            Assert.Equal("dd/MM/yyyy", StringHelper.GetDateFormat());
+            Assert.Equal("dd/MM/yyyy", Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern);
+        }
+
+        [Fact]
+        public void CurrencyDefaultsToDollar()
+        {
+            Assert.Equal("$", StringHelper.GetCurrency());
+            Assert.Equal("$", Settings.Settings._Default.GetValue("Money"));
+        }
+
+        [Fact]
+        public void AdaptLengthCutsLongTextOnly()
+        {
+            Assert.Equal("abc", StringHelper.AdaptLength("abcdef", 4));
+            Assert.Equal("abc", StringHelper.AdaptLength("abc", 4));
+            Assert.Null(StringHelper.AdaptLength(null, 4));
+        }
+
+        [Theory]
+        [InlineData("1234")]
+        [InlineData("abcd12341234")]
+        [InlineData("123412341234")]
+        public void RegistrationRefusesMalformedOrWrongSerialNumbers(string sn)
+        {
+            Assert.False(RegistrationHelper.SetRegistrationKey(sn));
+            RegistrationHelper.Refresh();
+            Assert.False(RegistrationHelper.IsRegistred());
+        }
+    }
+
+    public class ChangeSetTests
+    {
+        [Fact]
+        public void EditedOriginalBecomesUpdatedAndEditedInsertStaysInserted()
+        {
+            var food = new ExpenseCategoryModel { Id = 1, Name = "Food" };
+            var rent = new ExpenseCategoryModel { Id = 2, Name = "Rent" };
+            var set = new ChangeSet<ExpenseCategoryModel>(new[] { food, rent });
+            var added = new ExpenseCategoryModel { Name = StringTable.New };
+
+            food.Name = "Groceries";
+            set.Add(added);
+            added.Name = "Travel";
+
+            Assert.Equal(new[] { food }, set.GetUpdated());
+            Assert.Equal(new[] { added }, set.GetInserted());
+            Assert.Empty(set.GetDeleted());
+            Assert.Equal(3, set.Count);
+            Assert.True(set.IsDirty);
+        }
+
+        [Fact]
+        public void RemoveDropsAnInsertAndMarksAnOriginalDeleted()
+        {
+            var food = new DebtCategoryModel { Id = 1, Name = "Food" };
+            var set = new ChangeSet<DebtCategoryModel>(new[] { food });
+            var added = new DebtCategoryModel { Name = "New" };
+            set.Add(added);
+
+            Assert.True(set.Remove(added));
+            Assert.True(set.Remove(food));
+            food.Name = "Changed after removal";
+
+            Assert.Equal(new[] { food }, set.GetDeleted());
+            Assert.Empty(set.GetInserted());
+            Assert.Empty(set.GetUpdated());
+            Assert.Equal(0, set.Count);
+            Assert.False(set.Remove(new DebtCategoryModel()));
+        }
+
+        [Fact]
+        public void ClearMarksEverythingDeleted()
+        {
+            var food = new ExpenseCategoryModel { Id = 1, Name = "Food" };
+            var set = new ChangeSet<ExpenseCategoryModel>(new[] { food });
+            var added = new ExpenseCategoryModel { Name = "New" };
+            set.Add(added);
+
+            set.Clear();
+
+            Assert.Equal(0, set.Count);
+            Assert.Empty(set);
+            Assert.Equal(2, new System.Collections.Generic.List<ExpenseCategoryModel>(set.GetDeleted()).Count);
+        }
+
+        [Fact]
+        public void CategoryNameMustNotBeEmpty()
+        {
+            var category = new ExpenseCategoryModel();
+
+            Assert.Equal("Category name must not be empty", category["Name"]);
+            category.Name = "Food";
+            Assert.Null(category["Name"]);
+        }
+    }
+
+    public class RetartedActionTests
+    {
+        [Fact]
+        public void SeveralRunsInsideTheWaitRunTheActionOnce()
+        {
+            var count = 0;
+            var action = new RetartedAction(() => count++, 100);
+
+            action.Run();
+            action.Run();
+            action.Run();
+            var frame = new DispatcherFrame();
+            var stop = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(600) };
+            stop.Tick += (s, e) => { stop.Stop(); frame.Continue = false; };
+            stop.Start();
+            Dispatcher.PushFrame(frame);
+
+            Assert.Equal(1, count);
+        }
+    }
+}
