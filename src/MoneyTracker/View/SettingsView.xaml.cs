@@ -8,13 +8,11 @@ namespace MoneyTracker.View
 
     using MoneyTracker.Controls;
     using MoneyTracker.Global;
-    using MoneyTracker.Model;
     using MoneyTracker.Messages;
     using MoneyTracker.ViewModels;
 
     using GalaSoft.MvvmLight.Ioc;
 
-    using MoneyTracker.Backup;
     using System.Collections;
 using MoneyTracker.Settings;
 

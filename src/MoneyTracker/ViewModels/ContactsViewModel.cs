@@ -128,6 +128,8 @@ namespace MoneyTracker.ViewModels
             {
                 _selectedContact = value;
                 OnPropertyChanged("SelectedContact");
+                // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
+                InvalidateCommands();
             }
         }
         public string EditTitle

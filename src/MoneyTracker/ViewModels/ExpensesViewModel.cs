@@ -172,6 +172,8 @@ namespace MoneyTracker.ViewModels
             {
                 _selectedExpense = value;
                 OnPropertyChanged("SelectedExpense");
+                // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
+                InvalidateCommands();
             }
         }
 

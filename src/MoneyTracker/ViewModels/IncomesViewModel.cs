@@ -132,6 +132,8 @@ namespace MoneyTracker.ViewModels
       {
         _selectedIncome = value;
         OnPropertyChanged("SelectedIncome");
+        // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
+        InvalidateCommands();
       }
     }
 

@@ -32,7 +32,7 @@ namespace MoneyTracker.ViewModels
         public object SelectedCategory
         {
             get { return _selectedCategory; }
-            set { _selectedCategory = value; OnPropertyChanged("SelectedCategory"); }
+            set { _selectedCategory = value; OnPropertyChanged("SelectedCategory"); DeleteCategoryCommand.RaiseCanExecuteChanged(); }
         }
 
 
