@@ -13,7 +13,6 @@ namespace MoneyTracker.ViewModels
     using MoneyTracker.Infrastructure;
     using MoneyTracker.Models;
     using MoneyTracker.Settings;
-    using MoneyTracker.Extensions;
     using MoneyTracker.View;
 
     /// <summary>
@@ -306,6 +305,8 @@ namespace MoneyTracker.ViewModels
             {
                 _selectedDebt = value;
                 OnPropertyChanged("SelectedDebt");
+                // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
+                InvalidateCommands();
             }
         }
 
@@ -452,9 +453,9 @@ namespace MoneyTracker.ViewModels
             // debts.
             _debtsStatus = new List<KeyValuePair<string, DebtStatus?>>()
             {
-                { new KeyValuePair<string, DebtStatus?>(StringTable.Closed, DebtStatus.Closed) },
-                { new KeyValuePair<string, DebtStatus?>(StringTable.Active, DebtStatus.Active) },
-                { new KeyValuePair<string, DebtStatus?>(StringTable.Expired, DebtStatus.Expired) }
+                { new KeyValuePair<string, DebtStatus?>(StringTable.Closed, MoneyTracker.Data.DebtStatus.Closed) },
+                { new KeyValuePair<string, DebtStatus?>(StringTable.Active, MoneyTracker.Data.DebtStatus.Active) },
+                { new KeyValuePair<string, DebtStatus?>(StringTable.Expired, MoneyTracker.Data.DebtStatus.Expired) }
             };
             _view = view;
             // Every filter setter calls Run on this field. It must be assigned before any filter
@@ -533,6 +534,7 @@ namespace MoneyTracker.ViewModels
                         e.PayBefore = EditViewModel.Model.PayBefore;
                         e.Id = EditViewModel.Model.Id;
                         e.Closed = EditViewModel.Model.Closed;
+                        e.ContactId = EditViewModel.Model.ContactId;
                         ctx.Debts.AddObject(e);
                         // The new debt is saved before its payments are added. That way e.Id,
                         // which each payment copies into DebtId, matches the stored row. This
@@ -563,6 +565,7 @@ namespace MoneyTracker.ViewModels
                         entity.CategoryId = EditViewModel.Model.CategoryId;
                         entity.PayBefore = EditViewModel.Model.PayBefore;
                         entity.Closed = EditViewModel.Model.Closed;
+                        entity.ContactId = EditViewModel.Model.ContactId;
                         // The edited payment list is applied in three passes. Removed rows are
                         // deleted by Id, changed rows are copied field by field onto the stored
                         // payment, and new rows are added with DebtId set to the edited debt.
@@ -702,6 +705,9 @@ namespace MoneyTracker.ViewModels
                 // this context.
                 this.DebtCategories = MoneyTracker.Cache.Cache.GetDebtCategoryListCache();
                 this.PaymentMethods = MoneyTracker.Cache.Cache.GetPaymentMethodListCache();
+                // The contacts are read into this context, so each debt fetched below also gets its
+                // Contact for the list's Contact column.
+                this.Contacts = ctx.Contacts.ToList().Select(c => new ContactShortDto { Id = c.Id, Name = (c.FirstName + " " + c.LastName).Trim() }).ToList();
                 this.FakeWait();
                 var fetch_query = GetFetchQuery(ctx);
 
@@ -750,15 +756,15 @@ namespace MoneyTracker.ViewModels
 
         private System.Linq.Expressions.Expression<Func<Debt, bool>> GetStatusFilter()
         {
-            if (_debtStatus == DebtStatus.Closed)
+            if (_debtStatus == MoneyTracker.Data.DebtStatus.Closed)
             {
                 return debt => debt.Closed;
             }
-            else if (_debtStatus == DebtStatus.Active)
+            else if (_debtStatus == MoneyTracker.Data.DebtStatus.Active)
             {
                 return debt => debt.Closed == false;
             }
-            else if (_debtStatus == DebtStatus.Expired)
+            else if (_debtStatus == MoneyTracker.Data.DebtStatus.Expired)
             {
                 // Expired is a subset of Active: an open debt whose PayBefore is today or earlier.
                 // A null status matches every debt.

@@ -132,7 +132,7 @@ namespace MoneyTracker.ViewModels
         public Due SelectedDue
         {
             get { return _selectedDue; }
-            set { _selectedDue = value; OnPropertyChanged("SelectedDue"); }
+            set { _selectedDue = value; OnPropertyChanged("SelectedDue"); InvalidateCommands(); }
         }
         /// <summary>
         /// Chooses which branch OnEditSave takes. It is set when the add, edit or delete editor is
@@ -349,6 +349,7 @@ namespace MoneyTracker.ViewModels
                         d.PayBefore = EditViewModel.Model.PayBefore;
                         d.Id = EditViewModel.Model.Id;
                         d.Closed = EditViewModel.Model.Closed;
+                        d.ContactId = EditViewModel.Model.ContactId;
                         
                         ctx.Dues.AddObject(d);
                         // Saved first so that d.Id holds its persisted value before the payments
@@ -374,6 +375,7 @@ namespace MoneyTracker.ViewModels
                         d.CategoryId = EditViewModel.Model.CategoryId;
                         d.Closed = EditViewModel.Model.Closed;
                         d.PayBefore = EditViewModel.Model.PayBefore;
+                        d.ContactId = EditViewModel.Model.ContactId;
                         // The payment collection reports its own changes. Deletions, updates and
                         // insertions are applied in that order and committed together by the
                         // single SaveChanges call below.
@@ -515,6 +517,7 @@ namespace MoneyTracker.ViewModels
                 // Categories and payment methods come from the cache, not from this context.
                 DuesCategories = Cache.Cache.GetDueCategoryListCache(); 
                 PaymentMethods = Cache.Cache.GetPaymentMethodListCache(); 
+                Contacts = ctx.Contacts.ToList().Select(c => new ContactShortDto { Id = c.Id, Name = (c.FirstName + " " + c.LastName).Trim() }).ToList();
                 FakeWait();
                 var dueQry = GetFetchQuery(ctx);
                 int qryCount = dueQry.Count();
