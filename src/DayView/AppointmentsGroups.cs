@@ -24,7 +24,7 @@ namespace DayView {
 
                 foreach (AppointmentsGroup group in this)
                     foreach (IAppointment ap in group)
-                        if (newGroup.CanGetInGroup(ap))
+                        if (newGroup.CanGetInGroup(ap) && !newGroup.Contains(ap))
                             newGroup.Add(ap);
 
                 this.Add(newGroup);
