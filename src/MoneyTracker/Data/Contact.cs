@@ -249,5 +249,53 @@ namespace MoneyTracker.Data
         private global::System.String _Zip;
 
         #endregion
+
+        #region Navigation Properties
+    
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [global::System.Runtime.Serialization.DataMemberAttribute()]
+        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("MoneyTrackerModel", "ContactDebt", "Debt")]
+        [global::System.Xml.Serialization.XmlIgnore()]
+        [global::System.Xml.Serialization.SoapIgnore()]
+        public global::System.Data.Objects.DataClasses.EntityCollection<Debt> Debts
+        {
+            get
+            {
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<Debt>("MoneyTrackerModel.ContactDebt", "Debt");
+            }
+            set
+            {
+                if ((value != null))
+                {
+                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<Debt>("MoneyTrackerModel.ContactDebt", "Debt", value);
+                }
+            }
+        }
+    
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [global::System.Runtime.Serialization.DataMemberAttribute()]
+        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("MoneyTrackerModel", "ContactDue", "Due")]
+        [global::System.Xml.Serialization.XmlIgnore()]
+        [global::System.Xml.Serialization.SoapIgnore()]
+        public global::System.Data.Objects.DataClasses.EntityCollection<Due> Dues
+        {
+            get
+            {
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<Due>("MoneyTrackerModel.ContactDue", "Due");
+            }
+            set
+            {
+                if ((value != null))
+                {
+                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<Due>("MoneyTrackerModel.ContactDue", "Due", value);
+                }
+            }
+        }
+
+        #endregion
     }
 }

@@ -1,0 +1,101 @@
+namespace MoneyTracker.Data
+{
+    /// <summary>
+    /// No Metadata Documentation available.
+    /// </summary>
+    [global::System.Runtime.Serialization.DataContractAttribute(IsReference=true)]
+    [global::System.Data.Objects.DataClasses.EdmEntityTypeAttribute(NamespaceName="MoneyTrackerModel", Name="IncomeCategory")]
+    [global::System.Serializable()]
+    public partial class IncomeCategory : global::System.Data.Objects.DataClasses.EntityObject
+    {
+        #region Factory Method
+    
+        /// <summary>
+        /// Create a new IncomeCategory object.
+        /// </summary>
+        /// <param name="id">Initial value of the Id property.</param>
+        /// <param name="name">Initial value of the Name property.</param>
+        public static IncomeCategory CreateIncomeCategory(long id, global::System.String name)
+        {
+            IncomeCategory incomeCategory = new IncomeCategory();
+            incomeCategory.Id = id;
+            incomeCategory.Name = name;
+            return incomeCategory;
+        }
+
+        #endregion
+
+        #region Primitive Properties
+    
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [global::System.Runtime.Serialization.DataMemberAttribute()]
+        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=true, IsNullable=false)]
+        public long Id
+        {
+            get
+            {
+                return _Id;
+            }
+            set
+            {
+                if (_Id != value)
+                {
+                    this.ReportPropertyChanging("Id");
+                    this._Id = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value);
+                    this.ReportPropertyChanged("Id");
+                }
+            }
+        }
+        private long _Id;
+    
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [global::System.Runtime.Serialization.DataMemberAttribute()]
+        [global::System.Data.Objects.DataClasses.EdmScalarPropertyAttribute(EntityKeyProperty=false, IsNullable=false)]
+        public global::System.String Name
+        {
+            get
+            {
+                return _Name;
+            }
+            set
+            {
+                this.ReportPropertyChanging("Name");
+                this._Name = global::System.Data.Objects.DataClasses.StructuralObject.SetValidValue(value, false);
+                this.ReportPropertyChanged("Name");
+            }
+        }
+        private global::System.String _Name;
+
+        #endregion
+
+        #region Navigation Properties
+    
+        /// <summary>
+        /// No Metadata Documentation available.
+        /// </summary>
+        [global::System.Runtime.Serialization.DataMemberAttribute()]
+        [global::System.Data.Objects.DataClasses.EdmRelationshipNavigationPropertyAttribute("MoneyTrackerModel", "IncomeCategoryIncome", "Income")]
+        [global::System.Xml.Serialization.XmlIgnore()]
+        [global::System.Xml.Serialization.SoapIgnore()]
+        public global::System.Data.Objects.DataClasses.EntityCollection<Income> Incomes
+        {
+            get
+            {
+                return ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.GetRelatedCollection<Income>("MoneyTrackerModel.IncomeCategoryIncome", "Income");
+            }
+            set
+            {
+                if ((value != null))
+                {
+                    ((global::System.Data.Objects.DataClasses.IEntityWithRelationships)this).RelationshipManager.InitializeRelatedCollection<Income>("MoneyTrackerModel.IncomeCategoryIncome", "Income", value);
+                }
+            }
+        }
+
+        #endregion
+    }
+}
