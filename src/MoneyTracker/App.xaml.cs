@@ -1,5 +1,7 @@
 namespace MoneyTracker
 {
+    using System;
+    using System.IO;
     using System.Windows;
     using GalaSoft.MvvmLight.Messaging;
     using MoneyTracker.Helpers;
@@ -15,6 +17,9 @@ namespace MoneyTracker
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+
+            // The database lies in MoneyTracker under the user's application-data folder.
+            AppDomain.CurrentDomain.SetData("DataDirectory", Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MoneyTracker"));
 
             Settings.Settings._Default.Initialize();
             Messenger.Default.Send(new ApplicationStartMessage());

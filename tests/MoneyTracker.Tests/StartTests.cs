@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Threading;
 using System.Windows.Threading;
 using MoneyTracker.Helpers;
@@ -15,18 +16,9 @@ namespace MoneyTracker.Tests
     public class SettingsAndHelpersTests
     {
         [Fact]
-        public void SettingsKeepsSavedValuesAndGivesNullForUnknownKeys()
-        {
-            Settings.Settings._Default.SaveValue("TestKey", 12.5);
-            Settings.Settings._Default.SaveValue("TestKey", 13.5);
-
-            Assert.Equal(13.5, Settings.Settings._Default.GetValue("TestKey"));
-            Assert.Null(Settings.Settings._Default.GetValue("NoSuchKey"));
-        }
-
-        [Fact]
         public void DateFormatDefaultsToMonthFirstAndSetsTheCulture()
         {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-GB");
             Assert.Equal("MM/dd/yyyy", StringHelper.GetDateFormat());
             Assert.Equal("MM/dd/yyyy", Settings.Settings._Default.GetValue("DateFormat"));
 
@@ -37,10 +29,16 @@ namespace MoneyTracker.Tests
         }
 
         [Fact]
-        public void CurrencyDefaultsToDollar()
+        public void CurrencyDefaultsToDollarAndSettingsKeepTheSavedOne()
         {
             Assert.Equal("$", StringHelper.GetCurrency());
             Assert.Equal("$", Settings.Settings._Default.GetValue("Money"));
+
+            StringHelper.SetCurrency("EUR");
+
+            Assert.Equal("EUR", Settings.Settings._Default.GetValue("Money"));
+            Assert.Equal("EUR", StringHelper.GetCurrency());
+            Assert.Null(Settings.Settings._Default.GetValue("NoSuchKey"));
         }
 
         [Fact]
@@ -71,7 +69,7 @@ namespace MoneyTracker.Tests
             var food = new ExpenseCategoryModel { Id = 1, Name = "Food" };
             var rent = new ExpenseCategoryModel { Id = 2, Name = "Rent" };
             var set = new ChangeSet<ExpenseCategoryModel>(new[] { food, rent });
-            var added = new ExpenseCategoryModel { Name = StringTable.New };
+            var added = new ExpenseCategoryModel { Name = "New" };
 
             food.Name = "Groceries";
             set.Add(added);
@@ -141,10 +139,11 @@ namespace MoneyTracker.Tests
             action.Run();
             action.Run();
             var frame = new DispatcherFrame();
-            var stop = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(600) };
-            stop.Tick += (s, e) => { stop.Stop(); frame.Continue = false; };
-            stop.Start();
-            Dispatcher.PushFrame(frame);
+            var dispatcher = Dispatcher.CurrentDispatcher;
+            using (new Timer(state => dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => frame.Continue = false)), null, 600, Timeout.Infinite))
+            {
+                Dispatcher.PushFrame(frame);
+            }
 
             Assert.Equal(1, count);
         }

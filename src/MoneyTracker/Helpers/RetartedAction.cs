@@ -1,6 +1,7 @@
 namespace MoneyTracker.Helpers
 {
     using System;
+    using System.Threading;
     using System.Windows.Threading;
 
     /// <summary>
@@ -12,7 +13,9 @@ namespace MoneyTracker.Helpers
         #region Fields
 
         private readonly Action _action;
-        private readonly DispatcherTimer _timer;
+        private readonly int _milliseconds;
+        private readonly Dispatcher _dispatcher;
+        private readonly Timer _timer;
 
         #endregion
 
@@ -21,12 +24,9 @@ namespace MoneyTracker.Helpers
         public RetartedAction(Action action, int milliseconds)
         {
             _action = action;
-            _timer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(milliseconds) };
-            _timer.Tick += (s, e) =>
-            {
-                _timer.Stop();
-                _action();
-            };
+            _milliseconds = milliseconds;
+            _dispatcher = Dispatcher.CurrentDispatcher;
+            _timer = new Timer(state => _dispatcher.BeginInvoke(DispatcherPriority.Normal, _action));
         }
 
         #endregion
@@ -35,8 +35,7 @@ namespace MoneyTracker.Helpers
 
         public void Run()
         {
-            _timer.Stop();
-            _timer.Start();
+            _timer.Change(_milliseconds, Timeout.Infinite);
         }
 
         #endregion

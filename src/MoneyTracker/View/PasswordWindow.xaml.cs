@@ -14,6 +14,7 @@ namespace MoneyTracker.View
         {
             _password = password;
             InitializeComponent();
+            Loaded += (s, e) => txtPassword.Focus();
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)
