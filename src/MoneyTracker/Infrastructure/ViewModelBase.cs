@@ -3,7 +3,7 @@
 using System.Reflection;
 using System.Threading;
 using GalaSoft.MvvmLight;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 
 #endregion
 

@@ -1,6 +1,6 @@
 namespace MoneyTracker.ViewModels
 {
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using GalaSoft.MvvmLight.Messaging;
     using global::MoneyTracker.Helpers;
     using global::MoneyTracker.Infrastructure;

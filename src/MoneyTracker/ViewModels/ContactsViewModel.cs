@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MoneyTracker.Infrastructure;
 using MoneyTracker.Data;
 using MoneyTracker.Helpers;
@@ -128,8 +128,6 @@ namespace MoneyTracker.ViewModels
             {
                 _selectedContact = value;
                 OnPropertyChanged("SelectedContact");
-                // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
-                InvalidateCommands();
             }
         }
         public string EditTitle

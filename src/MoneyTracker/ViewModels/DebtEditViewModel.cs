@@ -2,7 +2,7 @@ namespace MoneyTracker.ViewModels
 {
     using System;
     using System.Linq;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
 
     using MoneyTracker.Data;
     using MoneyTracker.Infrastructure;

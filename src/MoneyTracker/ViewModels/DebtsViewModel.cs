@@ -3,7 +3,7 @@ namespace MoneyTracker.ViewModels
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using GalaSoft.MvvmLight.Messaging;
 
     using MoneyTracker.Messages;
@@ -305,8 +305,6 @@ namespace MoneyTracker.ViewModels
             {
                 _selectedDebt = value;
                 OnPropertyChanged("SelectedDebt");
-                // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
-                InvalidateCommands();
             }
         }
 

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MoneyTracker.Data;
 using MoneyTracker.Infrastructure;
 using MoneyTracker.Models;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MoneyTracker.Infrastructure;
 using MoneyTracker.Messages;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using MoneyTracker.Data;
 using System.Linq.Expressions;
 using MoneyTracker.Helpers;
@@ -132,7 +132,7 @@ namespace MoneyTracker.ViewModels
         public Due SelectedDue
         {
             get { return _selectedDue; }
-            set { _selectedDue = value; OnPropertyChanged("SelectedDue"); InvalidateCommands(); }
+            set { _selectedDue = value; OnPropertyChanged("SelectedDue"); }
         }
         /// <summary>
         /// Chooses which branch OnEditSave takes. It is set when the add, edit or delete editor is

@@ -5,7 +5,7 @@ using System.Linq.Expressions;
 using System.Windows.Controls;
 using MoneyTracker.Cache;
 using MoneyTracker.Data;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using MoneyTracker.Helpers;
 using MoneyTracker.Infrastructure;
@@ -172,8 +172,6 @@ namespace MoneyTracker.ViewModels
             {
                 _selectedExpense = value;
                 OnPropertyChanged("SelectedExpense");
-                // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
-                InvalidateCommands();
             }
         }
 

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using GalaSoft.MvvmLight.Messaging;
 using MoneyTracker.Cache;
 using MoneyTracker.Data;
@@ -132,8 +132,6 @@ namespace MoneyTracker.ViewModels
       {
         _selectedIncome = value;
         OnPropertyChanged("SelectedIncome");
-        // The package's RelayCommand is not requeried by WPF, so Edit and Delete follow the selection here.
-        InvalidateCommands();
       }
     }
 

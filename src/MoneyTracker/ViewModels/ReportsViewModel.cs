@@ -4,7 +4,7 @@ namespace MoneyTracker.ViewModels
     using System.Collections.Generic;
     using System.Linq;
     using GalaSoft.MvvmLight.Messaging;
-    using GalaSoft.MvvmLight.Command;
+    using GalaSoft.MvvmLight.CommandWpf;
     using global::MoneyTracker.Messages;
     using global::MoneyTracker.Infrastructure;
     using global::MoneyTracker.View;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.CommandWpf;
 using Microsoft.Win32;
 using MoneyTracker.Data;
 using MoneyTracker.Helpers;
@@ -32,7 +32,7 @@ namespace MoneyTracker.ViewModels
         public object SelectedCategory
         {
             get { return _selectedCategory; }
-            set { _selectedCategory = value; OnPropertyChanged("SelectedCategory"); DeleteCategoryCommand.RaiseCanExecuteChanged(); }
+            set { _selectedCategory = value; OnPropertyChanged("SelectedCategory"); }
         }
 
 
