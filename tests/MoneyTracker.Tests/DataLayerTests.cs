@@ -19,7 +19,7 @@ namespace MoneyTracker.Tests
             Assert.Equal(DebtStatus.Active, new Debt { Closed = false, PayBefore = DateTime.Today.AddDays(1) }.GetStatus());
         }
 
-        static readonly DateTime[] Dates = { new DateTime(2020, 1, 1), new DateTime(2020, 1, 2), new DateTime(2020, 1, 3) };
+        static readonly DateTime[] Dates = { new DateTime(2020, 1, 1, 15, 0, 0), new DateTime(2020, 1, 2, 15, 0, 0), new DateTime(2020, 1, 3, 15, 0, 0) };
 
         /// <summary>
         /// The dates of the entries, one a day, that the report's two filters keep.
@@ -31,10 +31,11 @@ namespace MoneyTracker.Tests
         }
 
         [Fact]
-        public void ReportDateFiltersIncludeTheirBoundsAndNullLeavesThatSideOpen()
+        public void ReportDateFiltersIncludeTheWholeDaysOfTheirBoundsAndNullLeavesThatSideOpen()
         {
-            DateTime day = Dates[1];
-            DateTime[] onlyDay = { day };
+            // A date picker gives midnight; the entries were made later that day.
+            DateTime day = Dates[1].Date;
+            DateTime[] onlyDay = { Dates[1] };
             Assert.Equal(onlyDay, Keep(d => new Expense { Date = d }, Expense.GetFromFilter, Expense.GetToFilter, day, day));
             Assert.Equal(onlyDay, Keep(d => new Income { Date = d }, Income.GetFromFilter, Income.GetToFilter, day, day));
             Assert.Equal(onlyDay, Keep(d => new Debt { Date = d }, Debt.GetFromFilter, Debt.GetToFilter, day, day));

@@ -97,7 +97,7 @@ namespace MoneyTracker.Tests
             Assert.Equal(new[] { food }, set.GetDeleted());
             Assert.Empty(set.GetInserted());
             Assert.Empty(set.GetUpdated());
-            Assert.Equal(0, set.Count);
+            Assert.Empty(set);
             Assert.False(set.Remove(new DebtCategoryModel()));
         }
 
@@ -111,7 +111,6 @@ namespace MoneyTracker.Tests
 
             set.Clear();
 
-            Assert.Equal(0, set.Count);
             Assert.Empty(set);
             Assert.Equal(2, new System.Collections.Generic.List<ExpenseCategoryModel>(set.GetDeleted()).Count);
         }

@@ -19,7 +19,7 @@ namespace MoneyTracker.Data
         }
 
         /// <summary>
-        /// Entries dated on or before to; every entry when to is null.
+        /// Entries dated on or before the day of to; every entry when to is null.
         /// </summary>
         public static Expression<Func<Expense, bool>> GetToFilter(DateTime? to)
         {
@@ -27,8 +27,8 @@ namespace MoneyTracker.Data
             {
                 return e => true;
             }
-            var date = to.Value;
-            return e => e.Date <= date;
+            var date = to.Value.Date.AddDays(1);
+            return e => e.Date < date;
         }
     }
 
@@ -48,7 +48,7 @@ namespace MoneyTracker.Data
         }
 
         /// <summary>
-        /// Entries dated on or before to; every entry when to is null.
+        /// Entries dated on or before the day of to; every entry when to is null.
         /// </summary>
         public static Expression<Func<Income, bool>> GetToFilter(DateTime? to)
         {
@@ -56,8 +56,8 @@ namespace MoneyTracker.Data
             {
                 return e => true;
             }
-            var date = to.Value;
-            return e => e.Date <= date;
+            var date = to.Value.Date.AddDays(1);
+            return e => e.Date < date;
         }
     }
 
@@ -77,7 +77,7 @@ namespace MoneyTracker.Data
         }
 
         /// <summary>
-        /// Entries dated on or before to; every entry when to is null.
+        /// Entries dated on or before the day of to; every entry when to is null.
         /// </summary>
         public static Expression<Func<Debt, bool>> GetToFilter(DateTime? to)
         {
@@ -85,8 +85,8 @@ namespace MoneyTracker.Data
             {
                 return e => true;
             }
-            var date = to.Value;
-            return e => e.Date <= date;
+            var date = to.Value.Date.AddDays(1);
+            return e => e.Date < date;
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace MoneyTracker.Data
         }
 
         /// <summary>
-        /// Entries dated on or before to; every entry when to is null.
+        /// Entries dated on or before the day of to; every entry when to is null.
         /// </summary>
         public static Expression<Func<Due, bool>> GetToFilter(DateTime? to)
         {
@@ -126,8 +126,8 @@ namespace MoneyTracker.Data
             {
                 return e => true;
             }
-            var date = to.Value;
-            return e => e.Date <= date;
+            var date = to.Value.Date.AddDays(1);
+            return e => e.Date < date;
         }
     }
 

@@ -317,6 +317,7 @@ namespace MoneyTracker.ViewModels
                 Email = string.Empty,
                 Date = DateTime.Now,
             };
+            ShowDeleteList = false;
             ShowEdit = true;
 
         }
@@ -341,6 +342,7 @@ namespace MoneyTracker.ViewModels
                 Id = SelectedContact.Id,
                 Zip = SelectedContact.Zip,
             };
+            ShowDeleteList = false;
             ShowEdit = true;
         }
 

@@ -638,6 +638,7 @@ namespace MoneyTracker.ViewModels
                 PayBefore = DateTime.Now.AddMonths(1)
             };
             EditViewModel = new DebtEditViewModel(model, this._view);
+            ShowDeleteList = false;
             ShowEdit = true;
         }
 
@@ -663,6 +664,7 @@ namespace MoneyTracker.ViewModels
             EditTitle = StringTable.EditDebt;
             var model = SelectedDebt;
             EditViewModel = new DebtEditViewModel(model, this._view);
+            ShowDeleteList = false;
             ShowEdit = true;
         }
 
@@ -778,7 +780,8 @@ namespace MoneyTracker.ViewModels
                 return d => true;
             }
             // This is an inclusive upper bound on the due date. No value set means no restriction.
-            return d => d.PayBefore <= _filterPayBefore.Value;
+            var dayAfter = _filterPayBefore.Value.Date.AddDays(1);
+            return d => d.PayBefore < dayAfter;
         }
 
         private System.Linq.Expressions.Expression<Func<Debt, bool>> GetSearchFilter()
@@ -803,6 +806,7 @@ namespace MoneyTracker.ViewModels
         private System.Linq.Expressions.Expression<Func<Debt, bool>> GetDateFilter()
         {
             // Both date bounds are inclusive, and each one applies only when it has a value.
+            var dayAfterTo = _filterTo.GetValueOrDefault().Date.AddDays(1);
             if (!_filterFrom.HasValue && !_filterTo.HasValue)
             {
                 return ex => true;
@@ -810,7 +814,7 @@ namespace MoneyTracker.ViewModels
 
             if (!_filterFrom.HasValue && _filterTo.HasValue)
             {
-                return ex => ex.Date <= _filterTo;
+                return ex => ex.Date < dayAfterTo;
             }
 
             if (_filterFrom.HasValue && !_filterTo.HasValue)
@@ -820,7 +824,7 @@ namespace MoneyTracker.ViewModels
 
             if (_filterFrom.HasValue && _filterTo.HasValue)
             {
-                return ex => ex.Date >= FilterFrom && ex.Date <= FilterTo;
+                return ex => ex.Date >= FilterFrom && ex.Date < dayAfterTo;
             }
 
             return ex => true;

@@ -449,6 +449,7 @@ namespace MoneyTracker.ViewModels
                 PayBefore = DateTime.Now.AddMonths(1)                
             };
             EditViewModel = new DueEditViewModel(e, _view);
+            ShowDeleteList = false;
             ShowEdit = true;
 
         }
@@ -475,6 +476,7 @@ namespace MoneyTracker.ViewModels
             EditTitle = StringTable.EditDue;
             var e = SelectedDue;
             EditViewModel = new DueEditViewModel(e, _view);
+            ShowDeleteList = false;
             ShowEdit = true;
 
         }
@@ -583,8 +585,9 @@ namespace MoneyTracker.ViewModels
         /// </summary>
         private Expression<Func<Due, bool>> GetPayBeforeFilter()
         {
+            var dayAfter = _filterPayBefore.GetValueOrDefault().Date.AddDays(1);
             if (_filterPayBefore.HasValue)
-                return d => d.PayBefore <= _filterPayBefore.Value;
+                return d => d.PayBefore < dayAfter;
             else
                 return d => (true);
         }
@@ -604,19 +607,20 @@ namespace MoneyTracker.ViewModels
 
         }
         /// <summary>
-        /// Both bounds are inclusive and compare full date-time values. A missing bound leaves that
-        /// side open.
+        /// Both bounds are inclusive; the upper one takes in the whole of its day. A missing bound
+        /// leaves that side open.
         /// </summary>
         private Expression<Func<Due, bool>> GetDateFilter()
         {
+            var dayAfterTo = _filterTo.GetValueOrDefault().Date.AddDays(1);
             if (!_filterFrom.HasValue && !_filterTo.HasValue)
                 return ex => (true);
             else if (!_filterFrom.HasValue && _filterTo.HasValue)
-                return ex => ex.Date <= _filterTo;
+                return ex => ex.Date < dayAfterTo;
             else if (_filterFrom.HasValue && !_filterTo.HasValue)
                 return ex => ex.Date >= _filterFrom;
             else if (_filterFrom.HasValue && _filterTo.HasValue)
-                return ex => ex.Date >= _filterFrom && ex.Date <= _filterTo;
+                return ex => ex.Date >= _filterFrom && ex.Date < dayAfterTo;
             else
                 return ex => (true);
 

@@ -394,6 +394,7 @@ namespace MoneyTracker.ViewModels
 								Id = -1,
 								Description = string.Empty
                             };
+            ShowDeleteList = false;
             ShowEdit = true;
         }
 
@@ -411,6 +412,7 @@ namespace MoneyTracker.ViewModels
                                 Id = SelectedExpense.Id,
                                 Description = SelectedExpense.Description
                             };
+            ShowDeleteList = false;
             ShowEdit = true;
 			_view.OnSwithToEdit();
         }
@@ -603,13 +605,14 @@ namespace MoneyTracker.ViewModels
         /// </summary>
         Expression<Func<Expense, bool>> GetDateFilter()
         {
+            var dayAfterTo = _filterTo.GetValueOrDefault().Date.AddDays(1);
             if ((!_filterFrom.HasValue) && (!_filterTo.HasValue))
             {
                 return ex => true;
             }
             else if ((!_filterFrom.HasValue) && (_filterTo.HasValue))
             {
-                return ex => ex.Date <= _filterTo;
+                return ex => ex.Date < dayAfterTo;
             }
             else if ((_filterFrom.HasValue) && (!_filterTo.HasValue))
             {
@@ -617,7 +620,7 @@ namespace MoneyTracker.ViewModels
             }
             else if ((_filterFrom.HasValue) && (_filterTo.HasValue))
             {
-                return ex => ex.Date >= _filterFrom && ex.Date <= _filterTo;
+                return ex => ex.Date >= _filterFrom && ex.Date < dayAfterTo;
             }
             return ex => true;
             

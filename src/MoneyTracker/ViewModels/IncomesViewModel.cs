@@ -320,6 +320,7 @@ namespace MoneyTracker.ViewModels
         Id = -1,
         Description = String.Empty
       };
+      ShowDeleteList = false;
       ShowEdit = true;
     }
 
@@ -336,6 +337,7 @@ namespace MoneyTracker.ViewModels
         Id = SelectedIncome.Id,
         Description = SelectedIncome.Description
       };
+      ShowDeleteList = false;
       ShowEdit = true;
     }
 
@@ -522,13 +524,14 @@ namespace MoneyTracker.ViewModels
     private System.Linq.Expressions.Expression<System.Func<Income, bool>> GetDateFilter()
     {
       // Both date bounds are inclusive, and either bound may be left open.
+      var dayAfterTo = _filterTo.GetValueOrDefault().Date.AddDays(1);
       if (!_filterFrom.HasValue && !_filterTo.HasValue) return inc => true;
       if (!_filterFrom.HasValue && _filterTo.HasValue)
-        return inc => inc.Date <= _filterTo;
+        return inc => inc.Date < dayAfterTo;
       if (_filterFrom.HasValue && !_filterTo.HasValue)
         return inc => inc.Date >= _filterFrom;
       if (_filterFrom.HasValue && _filterTo.HasValue)
-        return inc => inc.Date >= _filterFrom && inc.Date <= _filterTo;
+        return inc => inc.Date >= _filterFrom && inc.Date < dayAfterTo;
 
       return inc => true;
     }

@@ -142,9 +142,8 @@ namespace MoneyTracker.ViewModels
                     IsBusy = true;
                     try
                     {
-                        // Restore replaces the data file, but the category lists shown on this
-                        // screen are not reloaded afterwards and still hold the state from before
-                        // the restore.
+                        // Restore replaces the data file; the completion callback reloads the
+                        // category lists and the shared caches.
                         DataHelper.Restore(dlg.FileName);
                     }
                     catch (Exception ex)
@@ -160,6 +159,8 @@ namespace MoneyTracker.ViewModels
                         MessageBox.Show(ErrorMessage, StringTable.Error, MessageBoxButton.OK, MessageBoxImage.Error);
                         return;
                     }
+                    Refresh();
+                    InvalidateCategoryCaches();
                     MessageBox.Show(StringTable.DataRestoreComplete, StringTable.RestoreData, MessageBoxButton.OK, MessageBoxImage.Information);
                 });
 
@@ -489,8 +490,11 @@ namespace MoneyTracker.ViewModels
             _view._newpwd = null;
             StringHelper.SetDateFormat(DateFormat);
             StringHelper.SetCurrency(Currency);
+            InvalidateCategoryCaches();
+        }
 
-
+        private void InvalidateCategoryCaches()
+        {
             // Invalidate the shared category caches first, then notify other screens, so that any
             // screen reloading on the message reads fresh data rather than the cached lists.
             Cache.Cache.InvalidateDebtCategoryListCache();
