@@ -89,7 +89,8 @@ namespace DayView
                 return false;
             }
 
-            if (ap.StartTime.AddMinutes(ap.Duration).Hour > dayView.HourEnd)
+            // An end past midnight is on a later date, where its small hour must not pass.
+            if (ap.StartTime.AddMinutes(ap.Duration).Date > ap.StartTime.Date || ap.StartTime.AddMinutes(ap.Duration).Hour > dayView.HourEnd)
             {
                 return false;
             }
