@@ -44,7 +44,7 @@ namespace MoneyTracker.Tests
         [Fact]
         public void AdaptLengthCutsLongTextOnly()
         {
-            Assert.Equal("abc", StringHelper.AdaptLength("abcdef", 4));
+            Assert.Equal("abcd", StringHelper.AdaptLength("abcdef", 4));
             Assert.Equal("abc", StringHelper.AdaptLength("abc", 4));
             Assert.Null(StringHelper.AdaptLength(null, 4));
         }
@@ -99,10 +99,12 @@ namespace MoneyTracker.Tests
             Assert.Empty(set.GetUpdated());
             Assert.Empty(set);
             Assert.False(set.Remove(new DebtCategoryModel()));
+            Assert.False(set.Contains(food));
+            Assert.False(set.Remove(food));
         }
 
         [Fact]
-        public void ClearMarksEverythingDeleted()
+        public void ClearMarksOriginalsDeletedAndDropsInserts()
         {
             var food = new ExpenseCategoryModel { Id = 1, Name = "Food" };
             var set = new ChangeSet<ExpenseCategoryModel>(new[] { food });
@@ -112,7 +114,8 @@ namespace MoneyTracker.Tests
             set.Clear();
 
             Assert.Empty(set);
-            Assert.Equal(2, new System.Collections.Generic.List<ExpenseCategoryModel>(set.GetDeleted()).Count);
+            Assert.Equal(new[] { food }, set.GetDeleted());
+            Assert.Empty(set.GetInserted());
         }
 
         [Fact]
@@ -147,4 +150,5 @@ namespace MoneyTracker.Tests
             Assert.Equal(1, count);
         }
     }
+
 }

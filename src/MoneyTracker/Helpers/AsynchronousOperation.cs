@@ -61,9 +61,16 @@ namespace MoneyTracker.Helpers
 
         private void EndOp(System.IAsyncResult r)
         {
-            // EndInvoke rethrows any exception from Operation on the pool thread, which skips the
-            // callback and leaves the exception unhandled there.
-            this.Operation.EndInvoke(r);
+            // EndInvoke rethrows any exception from Operation; a failed operation skips the
+            // callback, which is called only when the operation completed successfully.
+            try
+            {
+                this.Operation.EndInvoke(r);
+            }
+            catch (System.Exception)
+            {
+                return;
+            }
 
             if (this.CallBack != null)
             {

@@ -18,10 +18,9 @@ namespace MoneyTracker.Helpers
         /// <returns>适合的字符串</returns>
         public static string AdaptLength(string original, int length)
         {
-            // Longer text is cut to length minus one characters: "abcdef" with length 4 gives
-            // "abc".
+            // Longer text is cut to length characters: "abcdef" with length 4 gives "abcd".
             if (original != null && original.Length > length)
-                return original.Substring(0, length - 1);
+                return original.Substring(0, length);
             return original;
         }
 

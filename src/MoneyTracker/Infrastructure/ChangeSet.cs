@@ -111,22 +111,24 @@ namespace MoneyTracker.Infrastructure
 
         
         /// <summary>
-        /// Clear keeps every wrapper and marks it Deleted, so Count becomes zero while GetDeleted
-        /// still reports all of them, including ones that were only ever Inserted.
+        /// Clear marks every wrapper Deleted, so Count becomes zero while GetDeleted reports the
+        /// saved ones; Inserted ones never reached the database and are dropped.
         /// </summary>
         public void Clear()
         {
             foreach (var item in _set)
             {
-                item.State = ChangeSetItemState.Deleted;
+                if (item.State != ChangeSetItemState.Inserted)
+                    item.State = ChangeSetItemState.Deleted;
                 UnRegisterToChanges(item.Object);
             }
+            _set.RemoveWhere(i => i.State == ChangeSetItemState.Inserted);
             OnCollectionChanged(NotifyCollectionChangedAction.Reset);
         }
 
         public bool Contains(T item)
         {
-            return _set.Where(i=>i.Object.Equals(item)).Any();
+            return _set.Where(i=>i.State != ChangeSetItemState.Deleted && i.Object.Equals(item)).Any();
         }
 
         public void CopyTo(T[] array, int arrayIndex)
@@ -149,11 +151,12 @@ namespace MoneyTracker.Infrastructure
         }
 
         /// <summary>
-        /// Matching uses the item's Equals, so two equal objects count as the same entry.
+        /// Matching uses the item's Equals, so two equal objects count as the same entry; a
+        /// Deleted entry is not matched again.
         /// </summary>
         public bool Remove(T item)
         {
-            var obj = _set.Where(i => i.Object.Equals(item)).FirstOrDefault();
+            var obj = _set.Where(i => i.State != ChangeSetItemState.Deleted && i.Object.Equals(item)).FirstOrDefault();
             if (obj != null)
             {
                 UnRegisterToChanges(item);

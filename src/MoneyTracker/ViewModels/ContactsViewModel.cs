@@ -32,6 +32,7 @@ namespace MoneyTracker.ViewModels
         private bool _ShowDeleteList = false;
         private IEnumerable<Contact> _contactsToDelete;
         private RetartedAction _filterRetatedAction;
+        private readonly object _refreshLock = new object();
 
         private double _listViewColumnFirstNameWidth = 150;
         private double _listViewColumnLastNameWidth = 150;
@@ -472,6 +473,9 @@ namespace MoneyTracker.ViewModels
         /// </summary>
         void DoRefresh()
         {
+            // One refresh at a time, so a quick second page click or the search timer cannot mix
+            // its page and rows with a refresh still running.
+            lock (_refreshLock)
             using (MoneyTrackerModelContainer container = MoneyTrackerModelContainer.New())
             {
                 FakeWait();

@@ -195,6 +195,7 @@ namespace MoneyTracker.ViewModels
         private IEnumerable<KeyValuePair<string, DebtStatus?>> _debtsStatus;
         private DebtCategory _filterCategory;
         private RetartedAction _filterRetatedAction;
+        private readonly object _refreshLock = new object();
 
 
         public DateTime? FilterFrom
@@ -365,7 +366,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnDateWidth; }
             set { 
                 _ListViewColumnDateWidth = value; 
-                OnPropertyChanged("ListViewColumnDateWidth");
+                OnPropertyChanged("DebtsListViewColumnDateWidth");
             }
         }
         public double DebtsListViewColumnDescriptionWidth
@@ -373,7 +374,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnDescriptionWidth; }
             set { 
                 _ListViewColumnDescriptionWidth = value; 
-                OnPropertyChanged("ListViewColumnDescriptionWidth");
+                OnPropertyChanged("DebtsListViewColumnDescriptionWidth");
             }
         }
         public double DebtsListViewColumnAmountWidth
@@ -381,7 +382,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnAmountWidth; }
             set { 
                 _ListViewColumnAmountWidth = value; 
-                OnPropertyChanged("ListViewColumnAmountWidth");
+                OnPropertyChanged("DebtsListViewColumnAmountWidth");
             }
         }
         public double DebtsListViewColumnContactWidth
@@ -389,7 +390,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnContactWidth; }
             set { 
                 _ListViewColumnContactWidth = value; 
-                OnPropertyChanged("ListViewColumnContactWidth");
+                OnPropertyChanged("DebtsListViewColumnContactWidth");
             }
         }
 
@@ -398,7 +399,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnToPayBeforeWidth; }
             set { 
                 _ListViewColumnToPayBeforeWidth = value; 
-                OnPropertyChanged("ListViewColumnToPayBeforeWidth");
+                OnPropertyChanged("DebtsListViewColumnToPayBeforeWidth");
             }
         }
 
@@ -407,7 +408,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnStatusWidth; }
             set { 
                 _ListViewColumnStatusWidth = value; 
-                OnPropertyChanged("ListViewColumnStatusWidth");
+                OnPropertyChanged("DebtsListViewColumnStatusWidth");
             }
         }
 
@@ -416,7 +417,7 @@ namespace MoneyTracker.ViewModels
             get { return _ListViewColumnCategoryWidth; }
             set { 
                 _ListViewColumnCategoryWidth = value; 
-                OnPropertyChanged("ListViewColumnCategoryWidth");
+                OnPropertyChanged("DebtsListViewColumnCategoryWidth");
             }
         }
 
@@ -699,6 +700,9 @@ namespace MoneyTracker.ViewModels
         {
             // This writes the backing fields (_pageCount, _page, _debts) without raising change
             // notifications. DoPostRefresh raises them afterwards, so both must run as a pair.
+            // One refresh at a time, so a quick second page click or the search timer cannot mix
+            // its page and rows with a refresh still running.
+            lock (_refreshLock)
             using (var ctx = MoneyTrackerModelContainer.New())
             {
                 // Categories and payment methods come from the cache on every refresh, not from

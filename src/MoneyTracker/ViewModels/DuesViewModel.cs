@@ -181,6 +181,7 @@ namespace MoneyTracker.ViewModels
             set { _filterCategory = value; OnPropertyChanged("FilterCategory"); _filterRetatedAction.Run(); }
         }
         private RetartedAction _filterRetatedAction;
+        private readonly object _refreshLock = new object();
         private IEnumerable<ContactShortDto> _contacts;
         public IEnumerable<ContactShortDto> Contacts
         {
@@ -514,6 +515,9 @@ namespace MoneyTracker.ViewModels
 
         private void DoRefresh()
         {
+            // One refresh at a time, so a quick second page click or the search timer cannot mix
+            // its page and rows with a refresh still running.
+            lock (_refreshLock)
             using (var ctx = MoneyTrackerModelContainer.New())
             {
                 // Categories and payment methods come from the cache, not from this context.

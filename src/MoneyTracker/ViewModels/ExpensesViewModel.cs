@@ -60,6 +60,7 @@ namespace MoneyTracker.ViewModels
         /// Its action refreshes the list; every filter setter calls Run on it.
         /// </summary>
         private RetartedAction _filterRetatedAction;
+        private readonly object _refreshLock = new object();
         
         #endregion
 
@@ -538,6 +539,9 @@ namespace MoneyTracker.ViewModels
         }
         private void DoRefresh()
         {
+            // One refresh at a time, so a quick second page click or the search timer cannot mix
+            // its page and rows with a refresh still running.
+            lock (_refreshLock)
             using (var db = MoneyTrackerModelContainer.New())
             {
                 ExpenseCategories = Cache.Cache.GetExpenseCategoryListCache();

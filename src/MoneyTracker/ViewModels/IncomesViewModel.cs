@@ -45,6 +45,7 @@ namespace MoneyTracker.ViewModels
     private double _listViewColumnCategoryWidth = 200;
     private IncomeCategory _filterCategory = null;
     private RetartedAction _filterRetatedAction;
+    private readonly object _refreshLock = new object();
 
     public IncomesViewModel(IncomesView view)
     {
@@ -457,6 +458,9 @@ namespace MoneyTracker.ViewModels
 
     private void DoRefresh()
     {
+      // One refresh at a time, so a quick second page click or the search timer cannot mix
+      // its page and rows with a refresh still running.
+      lock (_refreshLock)
       using (var db = MoneyTrackerModelContainer.New())
       {
         IncomeCategories = Cache.Cache.GetIncomeCategoryListCache();
