@@ -150,5 +150,4 @@ namespace MoneyTracker.Tests
             Assert.Equal(1, count);
         }
     }
-
 }

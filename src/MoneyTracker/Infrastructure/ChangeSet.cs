@@ -111,8 +111,8 @@ namespace MoneyTracker.Infrastructure
 
         
         /// <summary>
-        /// Clear marks every wrapper Deleted, so Count becomes zero while GetDeleted reports the
-        /// saved ones; Inserted ones never reached the database and are dropped.
+        /// Clear marks every saved wrapper Deleted, so Count becomes zero while GetDeleted reports
+        /// them; Inserted ones never reached the database and are dropped.
         /// </summary>
         public void Clear()
         {
