@@ -312,7 +312,7 @@ namespace MoneyTracker.ViewModels
     {
       _current_crud = CRUD.Add;
       EditTitle = StringTable.AddIncome;
-      // Id -1 marks a new entry. The add path in bw never reads Id.
+      // Id -1 marks a new entry. The add path in InternalSave never reads Id.
       EditModel = new IncomeModel
       {
         Date = DateTime.Now,
@@ -412,9 +412,9 @@ namespace MoneyTracker.ViewModels
           }
         }
 
-      // bw saves the change and refreshes synchronously. The editor closes and the busy flag
-      // clears only once that has finished.
-      AsynchronousOperation.Run(bw,
+      // InternalSave saves the change and refreshes synchronously. The editor closes and the busy
+      // flag clears only once that has finished.
+      AsynchronousOperation.Run(InternalSave,
         () =>
         {
           ShowEdit = false;
@@ -571,7 +571,7 @@ namespace MoneyTracker.ViewModels
       }
     }
 
-    private void bw()
+    private void InternalSave()
     {
       IsBusy = true;
       using (var db = MoneyTrackerModelContainer.New())
