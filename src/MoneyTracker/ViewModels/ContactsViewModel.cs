@@ -287,11 +287,11 @@ namespace MoneyTracker.ViewModels
         #region methods
         void InitializeCommands()
         {
-            AddContactCommand = new RelayCommand(() => OnAddExpense());
+            AddContactCommand = new RelayCommand(() => OnAddContact());
             // Edit and Delete are enabled only while a contact is selected. Their handlers read
             // SelectedContact directly.
             DeleteContactCommand = new RelayCommand(() => OnDeleteContact(), () => SelectedContact != null);
-            EditContactCommand = new RelayCommand(() => OnEditExpense(), () => SelectedContact != null);
+            EditContactCommand = new RelayCommand(() => OnEditContact(), () => SelectedContact != null);
             RefreshCommand = new RelayCommand(() => OnRefresh());
             // CanExecute reads the fields that DoRefresh keeps clamped to the range 1.._pageCount,
             // which stops paging past either end.
@@ -303,7 +303,7 @@ namespace MoneyTracker.ViewModels
             EditCancelCommand = new RelayCommand(() => OnEditCancel());
         }
 
-        void OnAddExpense()
+        void OnAddContact()
         {
             _current_crud = CRUD.Add;
             EditTitle = StringTable.AddContact;
@@ -323,7 +323,7 @@ namespace MoneyTracker.ViewModels
 
         }
 
-        void OnEditExpense()
+        void OnEditContact()
         {
             _current_crud = CRUD.Edit;
             EditTitle = StringTable.EditContact;
@@ -514,8 +514,7 @@ namespace MoneyTracker.ViewModels
             // table is counted and paged.
             if (string.IsNullOrEmpty(search))
             {
-                var p0 = Expression.Parameter(typeof(Contact), "con");
-                return Expression.Lambda<Func<Contact, bool>>(Expression.Constant(true), p0);
+                return con => true;
             }
 
             // The trimmed text is captured in a closure and becomes part of the query. The same
@@ -536,7 +535,7 @@ namespace MoneyTracker.ViewModels
                 Settings.Settings._Default.SaveValue("ContactsListViewColumnPhoneNumberWidth", ListViewColumnPhoneNumberWidth);
                 Settings.Settings._Default.SaveValue("ContactsListViewColumnEmailWidth", ListViewColumnEmailWidth);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -550,7 +549,7 @@ namespace MoneyTracker.ViewModels
                 ListViewColumnPhoneNumberWidth = (double)Settings.Settings._Default.GetValue("ContactsListViewColumnPhoneNumberWidth");
                 ListViewColumnEmailWidth = (double)Settings.Settings._Default.GetValue("ContactsListViewColumnEmailWidth");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -575,8 +574,8 @@ namespace MoneyTracker.ViewModels
                     {
                         // Dues and Debts are loaded with the contact so that the object context
                         // holds the related rows when DeleteObject marks the contact for removal.
-                        Contact db = container.Contacts.Include("Dues").Include("Debts").SingleOrDefault(e => e.Id == item.Id);
-                        container.Contacts.DeleteObject(db);
+                        Contact contact = container.Contacts.Include("Dues").Include("Debts").SingleOrDefault(e => e.Id == item.Id);
+                        container.Contacts.DeleteObject(contact);
                     }
                 }
                 if (_current_crud == CRUD.Add)
