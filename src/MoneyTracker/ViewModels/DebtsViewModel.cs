@@ -801,10 +801,10 @@ namespace MoneyTracker.ViewModels
             // debt. Only Description is searched.
             if (string.IsNullOrEmpty(search))
             {
-                return (dept) => true;
+                return (debt) => true;
             }
 
-            return (dept) => dept.Description.Contains(search);
+            return (debt) => debt.Description.Contains(search);
         }
 
         private System.Linq.Expressions.Expression<Func<Debt, bool>> GetDateFilter()

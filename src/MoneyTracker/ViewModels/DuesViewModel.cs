@@ -458,14 +458,14 @@ namespace MoneyTracker.ViewModels
         {
             _current_crud = CRUD.Delete;
             EditTitle = StringTable.DeleteDue;
-            List<Due> debts = new List<Due>();
+            List<Due> dues = new List<Due>();
             // Collects every row selected in the view, not only SelectedDue, so several dues can
             // be deleted in one confirmation.
             foreach (Due item in _view.SelectedItems)
             {
-                debts.Add(item);
+                dues.Add(item);
             }
-            DuesToDelete = debts;
+            DuesToDelete = dues;
             ShowDeleteList = true;
             ShowEdit = true;
             
@@ -575,13 +575,13 @@ namespace MoneyTracker.ViewModels
         private Expression<Func<Due, bool>> GetStatusFilter()
         {
             if (_dueStatus == DebtStatus.Closed)
-                return debt => debt.Closed;
+                return due => due.Closed;
             else if (_dueStatus == DebtStatus.Active)
-                return debt => !debt.Closed;
+                return due => !due.Closed;
             else if (_dueStatus == DebtStatus.Expired)
-                return debt => !debt.Closed && debt.PayBefore <= DateTime.Today;
+                return due => !due.Closed && due.PayBefore <= DateTime.Today;
             else
-                return debt => (true);
+                return due => (true);
 
         }
         /// <summary>
@@ -605,9 +605,9 @@ namespace MoneyTracker.ViewModels
             if (SearchString != null)
                 search = SearchString.Trim();
             if (string.IsNullOrEmpty(search))
-                return dept => (true);
+                return due => (true);
             else
-                return dept => dept.Description.Contains(search);
+                return due => due.Description.Contains(search);
 
         }
         /// <summary>
