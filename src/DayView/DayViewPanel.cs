@@ -162,12 +162,10 @@ namespace DayView
                 return;
             }
 
-            var ScaleWidth = dayview.ScaleWidth;
             var CellHeight = dayview.CellHeight;
             var hourBegin = dayview.HourBegin;
             var hourEnd = dayview.HourEnd;
             var nbDays = dayview.NBDays;
-            var LinesBrush = dayview.LinesBrush;
             var LightLinesBrush = dayview.LightLinesBrush;
 
             int hours = hourEnd - hourBegin;

@@ -143,10 +143,7 @@ namespace DayView
         Rect SelectionToRect()
         {
             Rect rect = new Rect();
-            // This holds the parent view, not a selection; it reads Selection from the view rather
-            // than from any argument.
-            var selection=_parent;
-            if (selection != null)
+            if (_parent != null)
             {
                 double day = this.ActualWidth / _parent.NBDays;
                 if (day <0)
@@ -156,7 +153,7 @@ namespace DayView
                 // column 0.
                 for (int i = 0; i < _parent.NBDays; i++)
                 {
-                    DateTime startTime=selection.Selection.StartTime;
+                    DateTime startTime=_parent.Selection.StartTime;
                     if (startTime.Date == _parent.FirstDay.AddDays(i).Date)
                     {
                         iDay = i;
@@ -167,10 +164,10 @@ namespace DayView
                 rect.Width = day;
                 // One cell per 15 minutes, so 45 minutes with CellHeight 20 gives 3 * 20 = 60
                 // pixels.
-                rect.Height = selection.Selection.Duration / 15 * _parent.CellHeight;
+                rect.Height = _parent.Selection.Duration / 15 * _parent.CellHeight;
                 // Quarter-hour row of the start time. With HourBegin 8 and a 9:30 start, this is
                 // (9-8)*4 + 30/15 = 6, so Y = 6 * CellHeight.
-                int iHour = (selection.Selection.StartTime.Hour - _parent.HourBegin) * 4 + selection.Selection.StartTime.Minute / 15;
+                int iHour = (_parent.Selection.StartTime.Hour - _parent.HourBegin) * 4 + _parent.Selection.StartTime.Minute / 15;
                 rect.Y = iHour * _parent.CellHeight;
             }
             return rect;
