@@ -84,11 +84,11 @@ namespace MoneyTracker.Infrastructure
         /// <param name="item"></param>
         private void RegisterToChanges(T item)
         {
-            (item as INotifyPropertyChanged).PropertyChanged += new PropertyChangedEventHandler(item_PropertyChanged);
+            item.PropertyChanged += new PropertyChangedEventHandler(item_PropertyChanged);
         }
         private void UnRegisterToChanges(T item)
         {
-            (item as INotifyPropertyChanged).PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
+            item.PropertyChanged -= new PropertyChangedEventHandler(item_PropertyChanged);
         }
         /// <summary>
         /// Any property change marks the whole set dirty, even when the sender is not a T.
